@@ -7,6 +7,10 @@ public class DesktopConnectionHelper : MonoBehaviour {
 	public string mPackageName;
 	public string mProductName = "stick";
 	public string mGameSticksVersion = "1";
+	/// <summary>
+	/// The platform server's address.
+	/// </summary>
+	public string mServerUrl = "http://localhost:8080";
 	#endregion Constant Variables
 
 	#region Member Variables

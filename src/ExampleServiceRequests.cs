@@ -40,27 +40,27 @@ public class ExampleServiceRequests : MonoBehaviour
 	public LeaderboardDataItem leaderboardData;
 	
 	/// <summary>
-	/// Subscribes to the ZaldaVoServices.t events, then resets the on-screen results.
+	/// Subscribes to the ZaldaVoServices.Events events, then resets the on-screen results.
 	/// </summary>
 	void Start()
 	{
-		LanreTro.ZaldaVoServices.t.OnLeaderBoardGetTop50Success += OnLeaderBoardGetTop50Success;
-		LanreTro.ZaldaVoServices.t.OnAchievementGetAllAchievementsSuccess += OnAchievementGetAllAchievementsSuccess;
-		LanreTro.ZaldaVoServices.t.OnAchievementSetAchievementCompleteSuccess += OnAchievementSetAchievementCompleteSuccess;
-		LanreTro.ZaldaVoServices.t.OnAnalyticsGameEventSuccess += OnAnalyticsGameEventSuccess;
-		LanreTro.ZaldaVoServices.t.OnDownloadFailed += OnDownloadFailed;
-		LanreTro.ZaldaVoServices.t.OnDownloadProgress += OnDownloadProgress;
-		LanreTro.ZaldaVoServices.t.OnDownloadSuccess += OnDownloadSuccess;
-		LanreTro.ZaldaVoServices.t.OnGameLoadStateSuccess += OnGameLoadStateSuccess;
-		LanreTro.ZaldaVoServices.t.OnGameSaveStateSuccess += OnGameSaveStateSuccess;
-		LanreTro.ZaldaVoServices.t.OnInAppPurchaseGetItemsForPurchaseSuccess += OnInAppPurchaseGetItemsForPurchaseSuccess;
-		LanreTro.ZaldaVoServices.t.OnInAppPurchaseGetPurchasedItemsSuccess += OnInAppPurchaseGetPurchasedItemsSuccess;
-		LanreTro.ZaldaVoServices.t.OnInAppPurchaseGetPurchasedItemURLSuccess += OnInAppPurchaseGetPurchasedItemURLSuccess;
-		LanreTro.ZaldaVoServices.t.OnInAppPurchasePurchaseItemSuccess += OnInAppPurchasePurchaseItemSuccess;
-		LanreTro.ZaldaVoServices.t.OnLeaderBoardGetNearestSuccess += OnLeaderBoardGetNearestSuccess;
-		LanreTro.ZaldaVoServices.t.OnLeaderBoardGetRangeSuccess += OnLeaderBoardGetRangeSuccess;
-		LanreTro.ZaldaVoServices.t.OnLeaderBoardSaveScoreSuccess += OnLeaderBoardSaveScoreSuccess;
-		LanreTro.ZaldaVoServices.t.OnDatabaseFailed += OnDatabaseFailed;
+		LanreTro.ZaldaVoServices.Events.OnLeaderBoardGetTop50Success += OnLeaderBoardGetTop50Success;
+		LanreTro.ZaldaVoServices.Events.OnAchievementGetAllAchievementsSuccess += OnAchievementGetAllAchievementsSuccess;
+		LanreTro.ZaldaVoServices.Events.OnAchievementSetAchievementCompleteSuccess += OnAchievementSetAchievementCompleteSuccess;
+		LanreTro.ZaldaVoServices.Events.OnAnalyticsGameEventSuccess += OnAnalyticsGameEventSuccess;
+		LanreTro.ZaldaVoServices.Events.OnDownloadFailed += OnDownloadFailed;
+		LanreTro.ZaldaVoServices.Events.OnDownloadProgress += OnDownloadProgress;
+		LanreTro.ZaldaVoServices.Events.OnDownloadSuccess += OnDownloadSuccess;
+		LanreTro.ZaldaVoServices.Events.OnGameLoadStateSuccess += OnGameLoadStateSuccess;
+		LanreTro.ZaldaVoServices.Events.OnGameSaveStateSuccess += OnGameSaveStateSuccess;
+		LanreTro.ZaldaVoServices.Events.OnInAppPurchaseGetItemsForPurchaseSuccess += OnInAppPurchaseGetItemsForPurchaseSuccess;
+		LanreTro.ZaldaVoServices.Events.OnInAppPurchaseGetPurchasedItemsSuccess += OnInAppPurchaseGetPurchasedItemsSuccess;
+		LanreTro.ZaldaVoServices.Events.OnInAppPurchaseGetPurchasedItemURLSuccess += OnInAppPurchaseGetPurchasedItemURLSuccess;
+		LanreTro.ZaldaVoServices.Events.OnInAppPurchasePurchaseItemSuccess += OnInAppPurchasePurchaseItemSuccess;
+		LanreTro.ZaldaVoServices.Events.OnLeaderBoardGetNearestSuccess += OnLeaderBoardGetNearestSuccess;
+		LanreTro.ZaldaVoServices.Events.OnLeaderBoardGetRangeSuccess += OnLeaderBoardGetRangeSuccess;
+		LanreTro.ZaldaVoServices.Events.OnLeaderBoardSaveScoreSuccess += OnLeaderBoardSaveScoreSuccess;
+		LanreTro.ZaldaVoServices.Events.OnDatabaseFailed += OnDatabaseFailed;
 		ClearResults();
 	}
 	void OnLeaderBoardGetTop50Success(LanreTro.LeaderboardData data)

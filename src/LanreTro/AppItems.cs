@@ -32,4 +32,12 @@ namespace LanreTro
 			return existingCollection.body.message.Equals("CLOSEPAYMENT");
 		}
 	}
+
+	public class AppItem
+	{
+		public string tag;
+		public string name;
+		public double price;
+		public string url;
+	}
 }

@@ -36,4 +36,11 @@ namespace LanreTro
 			return existingCollection.body.entries;
 		}
 	}
+
+	public class LeaderboardDataItem
+	{
+		public string name;
+		public int score;
+		public int rank;
+	}
 }

@@ -216,4 +216,11 @@ namespace LanreTro
 			return existingCollection.body.achievement;
 		}
 	}
+
+	public class AchievementItem
+	{
+		public string id;
+		public string name;
+		public bool completed;
+	}
 }

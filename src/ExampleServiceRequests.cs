@@ -254,17 +254,19 @@ public class ExampleServiceRequests : MonoBehaviour
 			ZaldaVoServices.Achievement_GetAllAchievements(0);
 		if (Input.GetKeyUp (KeyCode.I) || checkButton(9))
 			ZaldaVoServices.Achievement_SetAchievementComplete("10101",0);
-		if (Input.GetKeyUp (KeyCode.A) || checkButton(10))
+		if (Input.GetKeyUp (KeyCode.P) || checkButton(10))
+			ZaldaVoServices.Analytics_GameEvent ("gameevent", 0);
+		if (Input.GetKeyUp (KeyCode.A) || checkButton(11))
 			ZaldaVoServices.InAppPurchase_GetPurchasedItems(0);
-		if (Input.GetKeyUp (KeyCode.S) || checkButton(11))
+		if (Input.GetKeyUp (KeyCode.S) || checkButton(12))
 			ZaldaVoServices.InAppPurchase_GetItemsForPurchase(0);
-		if (Input.GetKeyUp (KeyCode.D) || checkButton(12))
+		if (Input.GetKeyUp (KeyCode.D) || checkButton(13))
 			ZaldaVoServices.InAppPurchase_PurchaseItem( "16", 0 );
-		if (Input.GetKeyUp (KeyCode.F) || checkButton(13))
+		if (Input.GetKeyUp (KeyCode.F) || checkButton(14))
 			ZaldaVoServices.InAppPurchase_GetPurchasedItemURL( "16", 0 );
-		if (checkButton(14))
+		if (checkButton(15))
 			ZaldaVoServices.TestJNI();
-		if (checkButton(14))
+		if (checkButton(15))
 			Application.Quit();
 				
     }

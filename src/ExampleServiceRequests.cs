@@ -10,7 +10,7 @@ public class ExampleServiceRequests : MonoBehaviour
 	private int	width						=	(int)Mathf.Ceil(Screen.width / 6f);
 	private int	height					=	(int)Mathf.Ceil(Screen.height / 6f);
 	/// <summary>
-	/// Grid cell highlighted for gamepad selection, kept in 0..15 by PollStick.
+	/// Grid cell highlighted for gamepad selection, kept in 0..17 by PollStick.
 	/// </summary>
 	private int	selectedIndex		=	1;
 	/// <summary>
@@ -201,11 +201,11 @@ public class ExampleServiceRequests : MonoBehaviour
 			selectedIndex = selectedIndex + 6;
 			timedelay = Time.time + 0.25f;
 		}
-		// A single poll can lower the index by at most 7 (1 + 6), so adding 16 once is enough to
-		// make it non-negative. For example, 2 - 6 = -4 becomes 12.
+		// A single poll can lower the index by at most 7 (1 + 6), so adding 18 once is enough to
+		// make it non-negative. For example, 2 - 6 = -4 becomes 14.
 		if( selectedIndex < 0)
-			selectedIndex = selectedIndex + 16;
-		selectedIndex = selectedIndex %16;
+			selectedIndex = selectedIndex + 18;
+		selectedIndex = selectedIndex %18;
 	}
 	/// <summary>
 	/// One press time is shared by all indices. After any button fires, every check returns false
@@ -266,7 +266,9 @@ public class ExampleServiceRequests : MonoBehaviour
 			ZaldaVoServices.InAppPurchase_GetPurchasedItemURL( "16", 0 );
 		if (checkButton(15))
 			ZaldaVoServices.TestJNI();
-		if (checkButton(15))
+		if (checkButton(16))
+			ClearResults();
+		if (checkButton(17))
 			Application.Quit();
 				
     }

@@ -43,8 +43,8 @@ public class ScreenTests : IDisposable
 	{
 		int calls = 0;
 		ZaldaVoServices.Events.OnAnalyticsGameEventSuccess += reply => calls++;
-		Frames("Horizontal 1", 2);
-		Assert.Equal(2, Field("selectedIndex"));
+		Frames("Horizontal -1", 2);
+		Assert.Equal(0, Field("selectedIndex"));
 		Frames(null, 8);
 		Frames("Vertical 1", 1);
 		Assert.Equal(12, Field("selectedIndex"));

@@ -105,7 +105,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void CallWithoutSessionFails()
+	public void CallWithoutSessionOrServerFails()
 	{
 		string session = Scene.Helper.mSessionId;
 		Scene.Helper.mSessionId = "expired";
@@ -113,6 +113,12 @@ public class ServiceTests
 			Assert.Contains("No session", Failure(() => ZaldaVoServices.LeaderBoard_GetTop50()));
 		} finally {
 			Scene.Helper.mSessionId = session;
+		}
+		Scene.Helper.mServerUrl = "http://127.0.0.1:1";
+		try {
+			Assert.NotEmpty(Failure(() => ZaldaVoServices.LeaderBoard_GetTop50()));
+		} finally {
+			Scene.Helper.mServerUrl = Scene.ServerUrl;
 		}
 	}
 

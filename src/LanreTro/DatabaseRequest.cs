@@ -23,11 +23,13 @@ namespace LanreTro
 		{
 			yield return webRequest;
 
-			// The "Connect" reply fills the session and app id on the DesktopConnectionHelper of
-			// the same GameObject. Any other action is sent back as "<action>Success", e.g.
-			// "LeaderBoard_GetTop50Success".
-			if (action == "Connect") {
-				gameObject.GetComponent <DesktopConnectionHelper> ().mSessionId =  getSessionID (webRequest.responseHeaders ["SET-COOKIE"]);
+			// A failed request raises OnDatabaseFailed with its error. The "Connect" reply fills the
+			// session and app id on the DesktopConnectionHelper of the same GameObject. Any other
+			// action is sent back as "<action>Success", e.g. "LeaderBoard_GetTop50Success".
+			if (!string.IsNullOrEmpty (webRequest.error)) {
+				Events.Raise (ZaldaVoServices.Events.OnDatabaseFailed, webRequest.error);
+			} else if (action == "Connect") {
+				gameObject.GetComponent <DesktopConnectionHelper> ().mSessionId =  getSessionID (webRequest.responseHeaders.ContainsKey ("SET-COOKIE") ? webRequest.responseHeaders ["SET-COOKIE"] : string.Empty);
 				gameObject.GetComponent <DesktopConnectionHelper> ().mAppId =  getGameId (webRequest.text, gameObject.GetComponent <DesktopConnectionHelper> ().mPackageName);
 			} else {
 				UnityEngine.Debug.Log (webRequest.text);

@@ -22,14 +22,14 @@ public class ExampleServiceRequests : MonoBehaviour
 	private int	position				=	0;
 	private float	timedelay			=	0.0f;
 
-	string[] number1 = new string[]{"DownloadPackage","DownloadResource"};
+	string[] downloadNames = new string[]{"DownloadPackage","DownloadResource"};
 
 	string[] names = new string[]{"(q)LeaderBoard_GetTop50","(w)LeaderBoard_GetRange","(e)LeaderBoard_GetNearest","(r)LeaderBoard_SaveScore","(t)Game_SaveState","(y)Game_LoadState","(u)Achievement_GetAllAchievements", "(i)Achievement_SetAchievmentComplete", "(o)Analytics_ApplicationEvent", "Analytics_StartGame", "Analytics_EndGame",  "(p)Analytics_GameEvent", "(a)InAppPurchase_GetPurchasedItems","(s)InAppPurchase_GetItemsForPurchase","(d)InAppPurchase_PurchaseItem","(f)InAppPurchase_GetPurchasedItemURL"}; 
 
 
 	string testJNIresponse = "(no testJNI response)";
 	string downloadResponse = "(no download response)";
-	string database = "(no database response)";
+	string databaseResponse = "(no database response)";
 	
 	#region events
 	/// <summary>
@@ -65,59 +65,59 @@ public class ExampleServiceRequests : MonoBehaviour
 	}
 	void OnLeaderBoardGetTop50Success(LanreTro.LeaderboardData data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnLeaderBoardGetRangeSuccess(LanreTro.LeaderboardData data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnLeaderBoardGetNearestSuccess(LanreTro.LeaderboardData data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnLeaderBoardSaveScoreSuccess(string res)
 	{
-		database = res.ToString();
+		databaseResponse = res.ToString();
 	}
 	void OnAchievementGetAllAchievementsSuccess(LanreTro.Achievements data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnAchievementSetAchievementCompleteSuccess(string res)
 	{
-		database = res.ToString();
+		databaseResponse = res.ToString();
 	}
 	void OnInAppPurchaseGetPurchasedItemsSuccess(LanreTro.AppItems data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnInAppPurchaseGetItemsForPurchaseSuccess(LanreTro.AppItems data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnInAppPurchaseGetPurchasedItemURLSuccess(LanreTro.AppItems data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnInAppPurchasePurchaseItemSuccess(bool res)
 	{
-		database = res.ToString();
+		databaseResponse = res.ToString();
 	}
 	void OnGameSaveStateSuccess(string res)
 	{
-		database = res.ToString();
+		databaseResponse = res.ToString();
 	}
 	void OnGameLoadStateSuccess(LanreTro.GameSaveData data)
 	{
-		database = data.ToString();
+		databaseResponse = data.ToString();
 	}
 	void OnDatabaseFailed(string code)
 	{
-		database = code.ToString();
+		databaseResponse = code.ToString();
 	}
 	void OnAnalyticsGameEventSuccess(string res)
 	{
-		database = res.ToString();
+		databaseResponse = res.ToString();
 	}
 	void OnDownloadSuccess(string url, string text)
 	{
@@ -141,7 +141,7 @@ public class ExampleServiceRequests : MonoBehaviour
 	{
 		testJNIresponse = "(no testJNI response)";
 		downloadResponse = "(no download response)";
-		database = "(no database response)";
+		databaseResponse = "(no database response)";
 	}
 	/// <summary>
 	/// Moves to the next grid cell and sets the colour for the button drawn after this call. After
@@ -224,14 +224,14 @@ public class ExampleServiceRequests : MonoBehaviour
 	string valueFire1 = string.Empty;
 	float timebutton=0f;
 	string mousepos = string.Empty;
-	string mouse = string.Empty;
+	string inputString = string.Empty;
 
     void Update()
     {
 		valueFire1 = Input.GetAxis("Fire1").ToString();
 		PollStick();
 		mousepos = Input.mousePosition.ToString();
-       	mouse = Input.inputString;
+       	inputString = Input.inputString;
 			// Keyboard keys are checked first, and when a key is released the || skips
 			// checkButton, so that press does not start the 0.25 s wait.
 			if (checkButton (0))
@@ -272,7 +272,7 @@ public class ExampleServiceRequests : MonoBehaviour
 			Application.Quit();
 				
     }
-	float col0;
+	float columnWidth;
 	 /// <summary>
 	 /// Immediate-mode GUI. It runs several times per frame, so the layout counters are reset on
 	 /// every pass.
@@ -281,15 +281,15 @@ public class ExampleServiceRequests : MonoBehaviour
     {
 		// The result labels split the width into three columns, 150 px above the bottom edge, and
 		// the input readouts sit 200 px above it.
-		col0 = Screen.width / 3f;
+		columnWidth = Screen.width / 3f;
 		itemposition = 0;
-		GUI.Label (new Rect(0,Screen.height - 150,col0,100),testJNIresponse);
-		GUI.Label (new Rect(col0,Screen.height - 150,col0,100),downloadResponse);
-		GUI.Label (new Rect(col0*2,Screen.height - 150,col0,100),database);
+		GUI.Label (new Rect(0,Screen.height - 150,columnWidth,100),testJNIresponse);
+		GUI.Label (new Rect(columnWidth,Screen.height - 150,columnWidth,100),downloadResponse);
+		GUI.Label (new Rect(columnWidth*2,Screen.height - 150,columnWidth,100),databaseResponse);
 
-		GUI.Label (new Rect(0,Screen.height - 200,col0,100),Screen.height.ToString() );
-		GUI.Label (new Rect(col0,Screen.height - 200,col0,100),mouse);
-		GUI.Label (new Rect(col0*2,Screen.height - 200,col0,100),valueFire1);
+		GUI.Label (new Rect(0,Screen.height - 200,columnWidth,100),Screen.height.ToString() );
+		GUI.Label (new Rect(columnWidth,Screen.height - 200,columnWidth,100),inputString);
+		GUI.Label (new Rect(columnWidth*2,Screen.height - 200,columnWidth,100),valueFire1);
 
 		// The first button's colour is set here because IncrementPosition only colours the buttons
 		// drawn after it.
@@ -299,10 +299,10 @@ public class ExampleServiceRequests : MonoBehaviour
 		else
 			GUI.color = Color.white;
 		//row1
-		if (GUI.Button ( new Rect( X(), Y(), width, height), number1[0] ) )
+		if (GUI.Button ( new Rect( X(), Y(), width, height), downloadNames[0] ) )
 			ZaldaVoServices.DownloadPackage( "http://download.thinkbroadband.com/5MB.zip" );
 		IncrementPosition();
-		if (GUI.Button ( new Rect( X(), Y(), width, height), number1[1] ) )
+		if (GUI.Button ( new Rect( X(), Y(), width, height), downloadNames[1] ) )
 			ZaldaVoServices.DownloadResource( "http://www.textfiles.com/100/914bbs.txt" );
 		IncrementPosition();
 		if (GUI.Button ( new Rect( X(), Y(), width, height), names[0] ) )

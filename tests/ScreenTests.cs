@@ -35,7 +35,7 @@ public class ScreenTests : IDisposable
 	[Fact]
 	public void LetterKeyCallsTheServerAndTheReplyReachesTheLabel()
 	{
-		Scene.Pump(() => (string)Field("database") == "LanreTro.LeaderboardData", "q");
+		Scene.Pump(() => (string)Field("databaseResponse") == "LanreTro.LeaderboardData", "q");
 	}
 
 	[Fact]

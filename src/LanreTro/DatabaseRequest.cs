@@ -47,11 +47,11 @@ namespace LanreTro
 		private string getSessionID (string a_headers)
 		{
 			var returnVal = string.Empty;
-			var splittedJSESSIONID = a_headers.Split (';');
-			foreach (var item in splittedJSESSIONID) {
-				var splittedSessionString = item.Split ('=');
-				if (splittedSessionString [0] == "JSESSIONID") {
-					returnVal = splittedSessionString [1];
+			var headerParts = a_headers.Split (';');
+			foreach (var item in headerParts) {
+				var nameAndValue = item.Split ('=');
+				if (nameAndValue [0] == "JSESSIONID") {
+					returnVal = nameAndValue [1];
 				}
 			}
 			return returnVal;
@@ -65,10 +65,10 @@ namespace LanreTro
 		{
 			var returnVal = string.Empty;
 			var connectResult = JsonMapper.ToObject (a_jsonResponse);
-			var gameSticksList = connectResult ["body"] ["config"] ["apps"];
-			for (int i = 0; i < gameSticksList.Count; i++) {
-				if (gameSticksList [i] ["package"].ToString () == a_packageName) {
-					returnVal = gameSticksList [i] ["version"].ToString ();
+			var appsList = connectResult ["body"] ["config"] ["apps"];
+			for (int i = 0; i < appsList.Count; i++) {
+				if (appsList [i] ["package"].ToString () == a_packageName) {
+					returnVal = appsList [i] ["version"].ToString ();
 				}
 			}
 			return returnVal;

@@ -58,8 +58,7 @@ public class HYBird : MonoBehaviour
 	
 	public IEnumerator WaitAndExplode()
 	{
-    	float timing = 5.0f;
-    	yield return new WaitForSeconds(timing);
+    	yield return new WaitForSeconds(5.0f);
 		Explode();
 	}
 	
